@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using SELBEVAN.Redis.Abstract;
@@ -47,13 +48,12 @@ namespace SELBEVAN.Redis
         /// <param name="expiration">The expiration.</param>
         public T GetOrAdd(string key, Func<T> getDataFunc, TimeSpan expiration)
         {
-            // A null result is treated as a miss. For a value-type T, default is never null, so
-            // this branch never runs and getDataFunc is never called.
+            // A result equal to default(T), null for a reference type, is treated as a miss.
             T res = Get(key);
-            if (res == null)
+            if (EqualityComparer<T>.Default.Equals(res, default))
             {
-                // A null from getDataFunc is still written, as the JSON literal null. Later reads
-                // deserialize that back to null, count it as a miss again, and reload.
+                // A default from getDataFunc is still written. Later reads deserialize it back to
+                // default, count it as a miss again, and reload.
                 res = getDataFunc();
                 // There is no empty-key check here. Get returns default for an empty key, so the
                 // loader runs and the write goes to the store with that key.
@@ -74,7 +74,7 @@ namespace SELBEVAN.Redis
             // Same flow as GetOrAdd, with async store calls. getDataFunc itself still runs
             // synchronously.
             T res = await GetAsync(key);
-            if (res == null)
+            if (EqualityComparer<T>.Default.Equals(res, default))
             {
                 res = getDataFunc();
                 await SetBaseAsync(res, key, expiration);

@@ -52,5 +52,27 @@ namespace SELBEVAN.Redis.Tests
             Assert.True(TestRedis.Raw.KeyTimeToLive(key).HasValue);
             provider.Delete(key);
         }
+
+        /// <summary>
+        /// With a value type, a miss calls the loader, stores and returns its value, and the next call reads it back.
+        /// </summary>
+        [Fact]
+        public async Task GetOrAdd_LoadsAValueTypeOnMiss()
+        {
+            TypedRedisProvider<int> numbers = new TypedRedisProvider<int>(TestRedis.Connection, TestRedis.Db);
+            string key = TestRedis.NewKey();
+            int calls = 0;
+            Func<int> load = () => ++calls * 42;
+
+            Assert.Equal(42, numbers.GetOrAdd(key, load, TimeSpan.FromMinutes(1)));
+            Assert.Equal(42, numbers.GetOrAdd(key, load, TimeSpan.FromMinutes(1)));
+            Assert.Equal("42", (string)TestRedis.Raw.StringGet(key));
+            numbers.Delete(key);
+
+            Assert.Equal(84, await numbers.GetOrAddAsync(key, load, TimeSpan.FromMinutes(1)));
+            Assert.Equal(84, await numbers.GetOrAddAsync(key, load, TimeSpan.FromMinutes(1)));
+            Assert.Equal(2, calls);
+            numbers.Delete(key);
+        }
     }
 }
