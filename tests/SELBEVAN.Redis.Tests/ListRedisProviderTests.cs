@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 
-using StackExchange.Redis;
-
 using Xunit;
 
 namespace SELBEVAN.Redis.Tests
